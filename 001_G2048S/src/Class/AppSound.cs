@@ -5,17 +5,6 @@ using Microsoft.Xna.Framework;
 namespace G2048S.Class
 {
     /// <summary>
-    /// Описывает встроенные звуковые эффекты
-    /// </summary>
-    public enum Sounds
-    {
-        Move,
-        Tap,
-        Win,
-        Lose
-    }
-
-    /// <summary>
     /// Класс для воспроизведения игровых звуков
     /// </summary>
     public static class AppSound
