@@ -178,7 +178,6 @@ namespace Microsoft.Phone.Controls
 
         void Show(Uri source, PhoneApplicationPage page)
         {
-            Content = null;
             Content = page;
             page.NavigationService = new NavigationService(this);
             CurrentSource = source;

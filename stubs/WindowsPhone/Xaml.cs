@@ -277,7 +277,7 @@ namespace System.Windows.Data
 
     /// <summary>
     /// Takes the path's value from Source, else from the element's DataContext, into the target
-    /// property; again when the source raises PropertyChanged.
+    /// property; again when the source raises PropertyChanged for it.
     /// </summary>
     internal sealed class BindingExpression
     {
@@ -313,9 +313,13 @@ namespace System.Windows.Data
             Xaml.SetProperty(target, property, value);
         }
 
+        /// <summary>
+        /// Only a change of the path's first property, or of all (no name), is taken again.
+        /// </summary>
         void OnSourceChanged(object sender, PropertyChangedEventArgs e)
         {
-            Refresh();
+            if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == binding.Path.Path.Split('.')[0])
+                Refresh();
         }
     }
 }
