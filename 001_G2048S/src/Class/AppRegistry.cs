@@ -398,6 +398,7 @@ namespace G2048S.Class
                 OnPropertyChanged("Top" + i);
             OnPropertyChanged("GamesWin");
             OnPropertyChanged("GamesLose");
+            OnPropertyChanged("AllGames");
         }
 
         #endregion
