@@ -93,9 +93,14 @@ namespace PhoneHost
         static bool IsVisible(UIElement element)
         {
             for (; element != null; element = element.Parent)
-                if (element.Visibility != Visibility.Visible || element.Opacity <= 0)
+                if (!Shown(element))
                     return false;
             return true;
+        }
+
+        static bool Shown(UIElement element)
+        {
+            return element.Visibility == Visibility.Visible && element.Opacity > 0;
         }
 
         /// <summary>
@@ -110,7 +115,7 @@ namespace PhoneHost
 
         static void Print(UIElement element, StringBuilder screen)
         {
-            if (element.Visibility != Visibility.Visible || element.Opacity <= 0)
+            if (!Shown(element))
                 return;
             string text = element is TextBlock ? ((TextBlock)element).Text : element is ContentControl ? ((ContentControl)element).Content as string : null;
             if (!string.IsNullOrEmpty(text))
