@@ -164,9 +164,10 @@ namespace Microsoft.Phone.Controls
         /// </summary>
         public bool Navigate(Uri source)
         {
-            string path = Application.Current.GetType().Assembly.GetName().Name + ";component/" + source.OriginalString.TrimStart('/');
+            var assembly = Application.Current.GetType().Assembly;
+            string path = assembly.GetName().Name + ";component/" + source.OriginalString.TrimStart('/');
             string type = (string)Xaml.Read(new Uri(path, UriKind.Relative)).Attribute(Xaml.X + "Class");
-            var page = (PhoneApplicationPage)Activator.CreateInstance(Application.Current.GetType().Assembly.GetType(type, true));
+            var page = (PhoneApplicationPage)Activator.CreateInstance(assembly.GetType(type, true));
             if (Page != null)
             {
                 Page.NavigatedFrom(new NavigationEventArgs(source));
