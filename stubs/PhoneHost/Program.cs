@@ -2,6 +2,7 @@
 // user's touches and keys read from standard input, one command a line, and prints the screen.
 using System;
 using System.IO;
+using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Text;
 using System.Windows;
@@ -46,6 +47,9 @@ namespace PhoneHost
         {
             XDocument manifest = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "WMAppManifest.xml"));
             string page = (string)manifest.Descendants().First(e => e.Name.LocalName == "DefaultTask").Attribute("NavigationPage");
+            // The phone makes the live tile's folder in the store of every installed app.
+            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+                store.CreateDirectory("Shared/ShellContent");
             App = new App();
             PhoneApplicationService.Current.Closing += (sender, e) => Closed = true;
             PhoneApplicationService.Current.Launch();
