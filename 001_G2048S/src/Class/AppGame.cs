@@ -539,7 +539,7 @@ namespace G2048S.Class
                 // flags.
                 IsolatedStorageFileStream iso_file = new IsolatedStorageFileStream(
                     "game.save", FileMode.Create, isolated);
-                BinaryWriter writer = new BinaryWriter(iso_file);
+                using BinaryWriter writer = new BinaryWriter(iso_file);
                 for (int i = 0; i < game.FieldSize; i++)
                     for (int j = 0; j < game.FieldSize; j++)
                         writer.Write(game.Field[i, j]);
@@ -566,7 +566,7 @@ namespace G2048S.Class
                 IsolatedStorageFile isolated = IsolatedStorageFile.GetUserStoreForApplication();
                 IsolatedStorageFileStream iso_file = new IsolatedStorageFileStream(
                     "game.save", FileMode.Open, isolated);
-                BinaryReader reader = new BinaryReader(iso_file);
+                using BinaryReader reader = new BinaryReader(iso_file);
                 for (int i = 0; i < game.FieldSize; i++)
                     for (int j = 0; j < game.FieldSize; j++)
                     {

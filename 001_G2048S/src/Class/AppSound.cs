@@ -34,7 +34,7 @@ namespace G2048S.Class
                     case Sounds.Win: music = "Sounds/Win.wav"; volime = 0.7f; break;
                     case Sounds.Lose: music = "Sounds/Lose.wav"; volime = 0.8f; break;
                 }
-                Stream stream = TitleContainer.OpenStream(music);
+                using Stream stream = TitleContainer.OpenStream(music);
                 effect = SoundEffect.FromStream(stream);
                 // XNA audio needs the framework dispatcher pumped when used from a Silverlight app
                 // before playing.
