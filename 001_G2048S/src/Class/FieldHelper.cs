@@ -52,6 +52,9 @@ namespace G2048S.Class
             return list;
         }
 
+        // One generator for every new tile, so tiles made within one clock tick still differ.
+        private static readonly Random rnd = new Random();
+
         /// <summary>
         /// Возвращает случайную ячейку 2(90%) или 4(10%) из массива, или null
         /// Записывает значение в массив, если есть свободная ячейка
@@ -68,8 +71,6 @@ namespace G2048S.Class
                             list.Add(i * 10 + j);
                 if (list.Count == 0)
                     return null;
-                // The seed comes from the clock, and a new generator is made on each call.
-                Random rnd = new Random((int)DateTime.Now.Ticks);
                 // 90% of new tiles are 2 and 10% are 4.
                 int val = (rnd.NextDouble() < 0.9 ? 2 : 4);
                 int t = rnd.Next(list.Count); int i0 = list[t] / 10; int j0 = list[t] - i0 * 10;
