@@ -335,14 +335,12 @@ namespace G2048S.Class
         public int GetEmptyId()
         {
             bool next;
-            Random rnd;
+            // The seed is taken from the clock once, so each retry draws a new id.
+            Random rnd = new Random((int)DateTime.Now.Ticks);
             int id;
             do
             {
                 next = true;
-                // The seed is taken from the clock on every pass, so quick retries can repeat the
-                // same id until the clock moves.
-                rnd = new Random((int)DateTime.Now.Ticks);
                 // Ids are 0 to 99; any id that matches a current top entry, including 0 from an
                 // empty entry, is drawn again.
                 id = rnd.Next(100);
