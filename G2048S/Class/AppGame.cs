@@ -117,7 +117,7 @@ namespace G2048S.Class
             // значения новой игры
             ID = App.Registry.GetEmptyId();
             // State: 0 playing, 1 reached 2048 and waiting for Continue, 2 no moves left.
-            State = 0;
+            State = PlayState.Play;
             IsCheckWin = true;
             IsNeedTile = false;
             
@@ -416,16 +416,16 @@ namespace G2048S.Class
         {
             // Runs only while playing, so an end state is counted once and the statistics are not
             // bumped again.
-            if (State != 0)
+            if (State != PlayState.Play)
                 return;
 
             if (IsCheckWin && CheckWin())
             {
-                State = 1;
+                State = PlayState.Win;
                 App.Registry.GamesWin++;
                 // Load passes null so a restored game gives no sound, but still sets State and
                 // fires EndGame.
-                if ((!ReferenceEquals(e, null)))
+                if (e != null)
                     AppSound.Play(Sounds.Win);
                 if (EndGame != null)
                     EndGame();
@@ -434,12 +434,12 @@ namespace G2048S.Class
 
             if (CheckLoose())
             {
-                State = 2;
+                State = PlayState.Lose;
                 // After Continue the win was already counted, so a later loss is not added to
                 // GamesLose.
                 if (IsCheckWin)
                     App.Registry.GamesLose++;
-                if ((!ReferenceEquals(e, null)))
+                if (e != null)
                     AppSound.Play(Sounds.Lose);
                 if (EndGame != null)
                     EndGame();
@@ -458,7 +458,7 @@ namespace G2048S.Class
         public void Swipe(Route mode)
         {
             // Input is ignored during win and loss states until Continue or a new game.
-            if (State != 0)
+            if (State != PlayState.Play)
                 return;
 
             // Stops the previous move's animation before a new one starts.
@@ -510,10 +510,10 @@ namespace G2048S.Class
         {
             // Only valid right after a win; turns off further win checks so the game goes on past
             // 2048.
-            if (State != 1)
+            if (State != PlayState.Win)
                 return;
             IsCheckWin = false;
-            State = 0;
+            State = PlayState.Play;
         }
 
         #endregion
