@@ -39,13 +39,13 @@ namespace TileControlS
         /// </summary>
         private static void TilePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var board = ((Board) d);
+            var board = (Board) d;
             board.Tile = (int) e.NewValue;
         }
 
         private static void TitlePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var board = ((Board) d);
+            var board = (Board) d;
             board.Title = (string) e.NewValue;
         }
 
@@ -54,7 +54,7 @@ namespace TileControlS
         /// </summary>
         private static void ValuePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var board = ((Board) d);
+            var board = (Board) d;
             board.Value = (int) e.NewValue;
         }
 

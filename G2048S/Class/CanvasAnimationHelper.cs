@@ -72,9 +72,7 @@ namespace G2048S.Class
         public void Add(UIElement obj, int delta)
         {
             int val = 0;
-            DoubleAnimation target;
-            val = 0;
-            target = new DoubleAnimation();
+            DoubleAnimation target = new DoubleAnimation();
             PowerEase easing = new PowerEase();
             easing.EasingMode = EasingMode.EaseOut;
             easing.Power = 1.25;
