@@ -36,9 +36,9 @@ namespace G2048S
         }
 
         /// <summary>
-        /// Предоставляет легкий доступ к корневому кадру приложения Telephone.
+        /// Предоставляет легкий доступ к корневому кадру приложения Phone.
         /// </summary>
-        /// <returns>Корневой кадр приложения Telephone.</returns>
+        /// <returns>Корневой кадр приложения Phone.</returns>
         public PhoneApplicationFrame RootFrame { get; private set; }
 
         /// <summary>
