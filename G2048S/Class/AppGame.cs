@@ -322,7 +322,7 @@ namespace G2048S.Class
         /// Проверяет игровое поле на достижение конца игры
         /// </summary>
         /// <returns>Если на игровом поле нет свободных ячеек и нет ячеек, куда можно ходить возвращает true</returns>
-        private bool CheckLoose()
+        private bool CheckLose()
         {
             // The left and up checks repeat neighbours already covered by the right and down
             // checks of the other cell, so the result stays correct either way.
@@ -432,7 +432,7 @@ namespace G2048S.Class
                 return;
             }
 
-            if (CheckLoose())
+            if (CheckLose())
             {
                 State = PlayState.Lose;
                 // After Continue the win was already counted, so a later loss is not added to

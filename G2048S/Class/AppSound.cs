@@ -26,20 +26,20 @@ namespace G2048S.Class
                 Stop();
                 string music = "";
                 // Each sound type has its own volume from 0 to 1, for example Move at 0.5.
-                float volime = 1f;
+                float volume = 1f;
                 switch (type)
                 {
-                    case Sounds.Move: music = "Sounds/Move.wav"; volime = 0.5f; break;
-                    case Sounds.Tap: music = "Sounds/Tap.wav"; volime = 0.3f; break;
-                    case Sounds.Win: music = "Sounds/Win.wav"; volime = 0.7f; break;
-                    case Sounds.Lose: music = "Sounds/Lose.wav"; volime = 0.8f; break;
+                    case Sounds.Move: music = "Sounds/Move.wav"; volume = 0.5f; break;
+                    case Sounds.Tap: music = "Sounds/Tap.wav"; volume = 0.3f; break;
+                    case Sounds.Win: music = "Sounds/Win.wav"; volume = 0.7f; break;
+                    case Sounds.Lose: music = "Sounds/Lose.wav"; volume = 0.8f; break;
                 }
                 using Stream stream = TitleContainer.OpenStream(music);
                 effect = SoundEffect.FromStream(stream);
                 // XNA audio needs the framework dispatcher pumped when used from a Silverlight app
                 // before playing.
                 FrameworkDispatcher.Update();
-                effect.Play(volime, 0, 0);
+                effect.Play(volume, 0, 0);
             }
             catch { }
         }

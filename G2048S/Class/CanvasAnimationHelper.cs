@@ -50,7 +50,7 @@ namespace G2048S.Class
         /// Starts true so that Finish on a helper that was never played does nothing and raises no
         /// Complete.
         /// </summary>
-        bool comleted;
+        bool completed;
         bool vertical;
 
         private CanvasAnimationHelper()
@@ -60,7 +60,7 @@ namespace G2048S.Class
             // One move lasts 115 ms whatever the distance, so longer slides move faster.
             time = new Duration(TimeSpan.FromMilliseconds(115));
             items = new Dictionary<UIElement, int>();
-            comleted = true;
+            completed = true;
             vertical = false;
         }
 
@@ -104,12 +104,12 @@ namespace G2048S.Class
         {
             try
             {
-                comleted = false;
+                completed = false;
                 sb.Begin();
             }
             catch
             {
-                comleted = true;
+                completed = true;
                 if (Complete != null)
                     Complete(new EventArgs());
             }
@@ -120,7 +120,7 @@ namespace G2048S.Class
         /// </summary>
         private void Finish()
         {
-            if (comleted)
+            if (completed)
                 return;
             try
             {
@@ -145,7 +145,7 @@ namespace G2048S.Class
 
         private void OnSbCompleted(object sender, EventArgs e)
         {
-            comleted = true;
+            completed = true;
             if (Complete != null)
                 Complete(new EventArgs());
         }
